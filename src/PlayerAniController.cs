@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using EazyTools.SoundManager;
 using MalbersAnimations;
 using DG.Tweening;
 using UnityEngine.AI;

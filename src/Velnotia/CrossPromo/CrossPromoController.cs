@@ -38,6 +38,7 @@ namespace Velnotia.CrossPromo
         private int hours;
 
         public string DescriptorUrl;
+        public string ImageUrl = "http://203.0.113.10/image/";
         public GameObject PromoWindow;
         public GameObject PromoButton;
         public Text debugText;
@@ -345,7 +346,7 @@ namespace Velnotia.CrossPromo
         private IEnumerator downloadImage(string url)
         {
             CrossDebug("    start         downloadImage   ");
-            WWW www = new WWW("http://203.0.113.10/image/" + url);
+            WWW www = new WWW(ImageUrl + url);
             // Polls once a second only to log progress. The yield after the loop waits for the
             // request to finish.
             while (www.progress < 1)
