@@ -63,14 +63,21 @@ namespace UnityEngine
         internal static void Send(Component c, string message)
         {
             MethodInfo m = FindMethod(c.GetType(), message, 0);
-            if (m == null || c.destroyed) return;
+            if (m != null && !c.destroyed) Call(c, m);
+        }
+
+        /// <summary>
+        /// An exception in a message is logged and the frame goes on, as in Unity.
+        /// </summary>
+        static void Call(Component c, MethodInfo m)
+        {
             try
             {
                 m.Invoke(c, m.GetParameters().Select(p => p.DefaultValue).ToArray());
             }
             catch (TargetInvocationException e)
             {
-                Debug.LogError(e.InnerException.GetType().Name + " in " + c.GetType().Name + "." + message + ": " + e.InnerException.Message + "\n" + e.InnerException.StackTrace);
+                Debug.LogError(e.InnerException.GetType().Name + " in " + c.GetType().Name + "." + m.Name + ": " + e.InnerException.Message + "\n" + e.InnerException.StackTrace);
             }
         }
 
@@ -283,7 +290,7 @@ namespace UnityEngine
             {
                 if (!Invokes.Remove(p)) continue;
                 MethodInfo m = FindMethod(p.owner.GetType(), p.method, 0);
-                if (m != null) m.Invoke(p.owner, null);
+                if (m != null) Call(p.owner, m);
             }
             if (Tick != null) Tick();
             Input.mouseDown = Input.mouseUp = false;
