@@ -79,6 +79,7 @@ public class MoveItemBall : MonoBehaviour {
         PlayerAni.SetBool("Move", true);
         StartCoroutine(PlayMoveBehind());
         CurrentTime = MaxMoveTime;
+        InvokeRepeating("DecreaseTime", 0.01f, 0.01f);
     }
 
     IEnumerator PlayMoveBehind() {
@@ -103,7 +104,8 @@ public class MoveItemBall : MonoBehaviour {
     public float g = -10f;
 
     /// <summary>
-    /// DecreaseTime counts this down by 0.01 per call and sends the dog back at zero.
+    /// DecreaseTime, called every 0.01 s from StartMove on, counts this down by 0.01 per call and
+    /// sends the dog back at zero.
     /// </summary>
     float MaxMoveTime = 40;
 
@@ -301,6 +303,7 @@ public class MoveItemBall : MonoBehaviour {
     }
 
     public void Stop() {
+        CancelInvoke();
         IsMove = false;
         Ball.gameObject.SetActive(false);
         PlayerAni.SetBool("Run", false);

@@ -47,6 +47,17 @@ public class FetchGameTests
     }
 
     [Fact]
+    public void CountdownSendsTheDogBackAfter40Seconds()
+    {
+        Play.Start(true, "wait 10", "tap BallButton", "wait 39.5");
+        Assert.True(Play.Get<Transform>("Ball").gameObject.activeSelf);
+        Assert.Contains("MoveToIdlePos", Play.Run("wait 1"));
+        Play.Run("wait 2.5");
+        Assert.True(Dog.IsTriggered("Happy"));
+        Assert.True(Play.Get<Transform>("ItemPanel").gameObject.activeSelf);
+    }
+
+    [Fact]
     public void StopEndsAtOnce()
     {
         Throw();

@@ -32,6 +32,7 @@ namespace UnityEngine
             public MonoBehaviour owner;
             public string method;
             public float due;
+            public float rate;
         }
         internal class Routine
         {
@@ -288,9 +289,14 @@ namespace UnityEngine
             }
             foreach (Pending p in Invokes.Where(i => i.due <= time + 1e-6).ToArray())
             {
-                if (!Invokes.Remove(p)) continue;
                 MethodInfo m = FindMethod(p.owner.GetType(), p.method, 0);
-                if (m != null) Call(p.owner, m);
+                // A repeating call catches up with the frame, as many times as its rate fits.
+                while (Invokes.Contains(p) && p.due <= time + 1e-6)
+                {
+                    if (p.rate <= 0) Invokes.Remove(p);
+                    p.due += p.rate;
+                    if (m != null) Call(p.owner, m);
+                }
             }
             if (Tick != null) Tick();
             Input.mouseDown = Input.mouseUp = false;

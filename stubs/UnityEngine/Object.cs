@@ -182,6 +182,7 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
         public void StopAllCoroutines() { Engine.Coroutines.RemoveAll(c => c.owner == this); }
         public void Invoke(string method, float time) { Engine.Invokes.Add(new Engine.Pending { owner = this, method = method, due = Time.time + time }); }
+        public void InvokeRepeating(string method, float time, float rate) { Engine.Invokes.Add(new Engine.Pending { owner = this, method = method, due = Time.time + time, rate = rate }); }
         public void CancelInvoke() { Engine.Invokes.RemoveAll(i => i.owner == this); }
         public void CancelInvoke(string method) { Engine.Invokes.RemoveAll(i => i.owner == this && i.method == method); }
         public bool IsInvoking(string method) { return Engine.Invokes.Any(i => i.owner == this && i.method == method); }
