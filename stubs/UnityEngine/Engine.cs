@@ -314,10 +314,10 @@ namespace UnityEngine
             {
                 Loading = false;
             }
-            for (int i = 0; i < Objects.Count; i++)
+            // A copy destroying itself in Awake leaves the list: walk a snapshot.
+            foreach (GameObject go in Objects.ToArray())
             {
-                GameObject go = Objects[i];
-                if (!go.activeInHierarchy) continue;
+                if (go.destroyed || !go.activeInHierarchy) continue;
                 foreach (Component c in go.components.ToArray())
                 {
                     if (!c.awoken) Wake(c);

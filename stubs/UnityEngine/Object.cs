@@ -124,7 +124,7 @@ namespace UnityEngine
                 object[] args = new object[ps.Length];
                 for (int i = 0; i < ps.Length; i++)
                 {
-                    args[i] = i > 0 || value == null ? ps[i].DefaultValue
+                    args[i] = i > 0 || value == null ? (ps[i].IsOptional ? ps[i].DefaultValue : null)
                         : value is string && ps[i].ParameterType != typeof(string) ? Convert(value as string, ps[i].ParameterType)
                         : value;
                 }
