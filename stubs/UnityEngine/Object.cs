@@ -117,7 +117,8 @@ namespace UnityEngine
             bool found = false;
             foreach (Component c in components.ToArray())
             {
-                MethodInfo m = Engine.FindMethod(c.GetType(), method);
+                // With a value, an overload taking one argument is preferred.
+                MethodInfo m = (value != null ? Engine.FindMethod(c.GetType(), method, 1) : null) ?? Engine.FindMethod(c.GetType(), method);
                 if (m == null) continue;
                 found = true;
                 ParameterInfo[] ps = m.GetParameters();

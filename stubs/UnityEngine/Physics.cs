@@ -36,6 +36,7 @@ namespace UnityEngine
         public Vector3 size = Vector3.one;
         public Vector3 min { get { return transform.position - size * 0.5f; } }
         public Vector3 max { get { return transform.position + size * 0.5f; } }
+        public override string ToString() { return enabled ? "Collider" : "Collider off"; }
     }
 
     public static class LayerMask
