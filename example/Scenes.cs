@@ -155,8 +155,8 @@ namespace Example
             mover.JumpClip = Clip("jump");
             Box(Obj("Head", pet, 0, 1.2f, 0.6f), "PlayerAni", 0.6f, 0.6f, 0.6f);
             Box(Obj("Belly", pet, 0, 0.6f, 0), "PlayerAni", 0.8f, 0.4f, 0.8f);
-            Box(Obj("LeftFeet", pet, -0.4f, 0.15f, 0.5f), "PlayerAni", 0.3f, 0.3f, 0.3f);
-            Box(Obj("RightFeet", pet, 0.4f, 0.15f, 0.5f), "PlayerAni", 0.3f, 0.3f, 0.3f);
+            Box(Obj("LeftFeet", pet, -0.5f, 0.15f, 0.5f), "PlayerAni", 0.3f, 0.3f, 0.3f);
+            Box(Obj("RightFeet", pet, 0.5f, 0.15f, 0.5f), "PlayerAni", 0.3f, 0.3f, 0.3f);
             Obj("CameraTarget", pet, 0, 1.6f, 0);
 
             Add<MovePrologue>(Obj("Companion", Obj("CompanionRoot", null, 1.5f, 0, 0.5f))).playerControl = control;
@@ -180,7 +180,7 @@ namespace Example
             bone.CurrentAniType = 2;
             bone.MoveTime = 6;
             bone.Clips = new[] { Clip("boneCrunch"), Clip("boneBark") };
-            bone.ClipTime = new[] { 0f, 1.5f };
+            bone.ClipTime = new[] { 0.5f, 1.5f };
             bone.IsCameraMove = true;
             bone.Movetarget = cameraSpot.transform;
             bone.DelayTime = 0.5f;
