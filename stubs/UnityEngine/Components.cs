@@ -84,7 +84,6 @@ namespace UnityEngine
         float endTime = -1;
         public bool isPlaying { get { return clip != null && Time.time < endTime; } }
         public void Play() { endTime = clip == null ? -1 : Time.time + clip.length; }
-        public void Stop() { endTime = -1; }
         public override string ToString() { return "AudioSource " + (isPlaying ? "playing " + clip : "idle") + " volume " + volume; }
     }
 

@@ -158,7 +158,6 @@ namespace UnityEngine
         public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
         public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
         public T GetComponentInChildren<T>() where T : class { return gameObject.GetComponentInChildren<T>(); }
-        public void SendMessage(string method, object value = null) { gameObject.SendMessage(method, value); }
         public override string ToString() { return GetType().Name; }
     }
 
