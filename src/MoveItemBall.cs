@@ -105,13 +105,14 @@ public class MoveItemBall : MonoBehaviour {
 
     /// <summary>
     /// DecreaseTime, called every 0.01 s from StartMove on, counts this down by 0.01 per call and
-    /// sends the dog back at zero.
+    /// sends the dog back once at zero, where the countdown ends.
     /// </summary>
     float MaxMoveTime = 40;
 
     void DecreaseTime() {
         CurrentTime -= 0.01f;
         if (CurrentTime <= 0) {
+            CancelInvoke("DecreaseTime");
             MoveToIdlePos();
             return;
         }

@@ -51,8 +51,9 @@ public class FetchGameTests
     {
         Play.Start(true, "wait 10", "tap BallButton", "wait 39.5");
         Assert.True(Play.Get<Transform>("Ball").gameObject.activeSelf);
-        Assert.Contains("MoveToIdlePos", Play.Run("wait 1"));
-        Play.Run("wait 2.5");
+        string text = Play.Run("wait 1") + Play.Run("wait 2.5");
+        Assert.Equal(1, text.Split("MoveToIdlePos").Length - 1);
+        Assert.Equal(Vector3.zero, Play.Get<Transform>("Player").position);
         Assert.True(Dog.IsTriggered("Happy"));
         Assert.True(Play.Get<Transform>("ItemPanel").gameObject.activeSelf);
     }
