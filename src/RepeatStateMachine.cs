@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// The pet's idle cycle: while idle the idle state is replayed every RepeatTime seconds, so its
-/// RandomAnimBehavior picks a new variant; nothing of that while an action plays.
+/// The pet's idle cycle: while the animator stays in an idle state, the idle state is replayed every
+/// RepeatTime seconds, so its RandomAnimBehavior picks a new variant; nothing of that while an action,
+/// talking, listening or any other state plays.
 /// </summary>
 public class RepeatStateMachine : MonoBehaviour
 {
@@ -34,6 +35,12 @@ public class RepeatStateMachine : MonoBehaviour
                 currentState = AnimalsStates.Idle;
                 idleTime = 0;
             }
+            return;
+        }
+        // Only an idle animator state is replayed; any other state (talking, listening, a touch) starts the wait again.
+        if (!playerAni.GetCurrentAnimatorStateInfo(0).IsTag("Idle"))
+        {
+            idleTime = 0;
             return;
         }
         idleTime += Time.deltaTime;

@@ -122,6 +122,8 @@ public class TalkingPetTests
         Assert.Equal(0, animator.GetInteger("IDInt"));
         Play.Run("set Player Animator.stateTag Idle", "wait 5.1");
         Assert.InRange(animator.GetInteger("IDInt"), 1, 3);
+        Play.Run("call Player SetSpeakState true", "set Player Animator.state talk", "set Player Animator.stateTag Talk", "wait 6");
+        Assert.Equal("talk", animator.state);
     }
 
     [Fact]
