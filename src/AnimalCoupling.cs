@@ -76,6 +76,11 @@ public class AnimalCoupling: MonoBehaviour {
                 bornkittenTag += 12;
                 PlayerPrefs.SetInt("StateDog_" + bornkittenTag, 1);
                 bornKitten.spriteName = "Cat_" + bornkittenTag;
+                // As in TimeCrunch: the finished pair leaves the saved ids and both slots.
+                PlayerPrefs.SetInt("IsCoupling0", -1);
+                PlayerPrefs.SetInt("IsCoupling1", -1);
+                DelectCouplingCat(1);
+                DelectCouplingCat(0);
             } else {
                 catCouplingPanel.SetActive(true);
 

@@ -55,6 +55,9 @@ public class CatPairingTests
         Assert.False(Shown("Kitten12"));
         Play.Run("call CatCoupling HideBornPanel");
         Assert.True(Shown("Kitten12") && !Shown("Kitten13") && Shown("MainPanel") && !Shown("KittenBornPanel"));
+        Play.Run("call CatCoupling ShowCouplingPanel", "call CatCoupling SelectCat 1");
+        Assert.Equal("Cat_1,", Sprite("Slot0") + "," + Sprite("Slot1"));
+        Assert.False(Shown("CouplingButton"));
     }
 
     [Fact]
