@@ -47,12 +47,12 @@ public class Poly2TriTests
     [Fact]
     public void ConstrainedEdgeKept()
     {
-        // Left to itself Delaunay joins the short diagonal (0,-1)-(0,1); the constraint keeps the long one.
-        List<TriangulationPoint> points = new List<TriangulationPoint> { new TriangulationPoint(-2, 0), new TriangulationPoint(2, 0), new TriangulationPoint(0, 1), new TriangulationPoint(0, -1) };
-        ConstrainedPointSet set = new ConstrainedPointSet(points, new[] { 0, 1 });
+        // The README's rectangle: left to itself Delaunay joins (3,0)-(0,2); the constraint keeps (0,0)-(3,2).
+        List<TriangulationPoint> points = new List<TriangulationPoint> { new TriangulationPoint(0, 0), new TriangulationPoint(3, 0), new TriangulationPoint(3, 2), new TriangulationPoint(0, 2) };
+        ConstrainedPointSet set = new ConstrainedPointSet(points, new[] { 0, 2 });
         P2T.Triangulate(set);
-        Assert.NotEmpty(set.Triangles);
-        Assert.All(points, p => Assert.Contains(set.Triangles, t => t.Points.Contains(p)));
-        Assert.All(set.Triangles, t => Assert.True(t.Points.All(p => p.Y >= 0) || t.Points.All(p => p.Y <= 0), "a triangle crosses the constraint"));
+        Assert.Equal(2, set.Triangles.Count);
+        Assert.All(set.Triangles.SelectMany(t => t.Points), p => Assert.Contains(p, points));
+        Assert.All(set.Triangles, t => Assert.True(t.Points.Contains(points[0]) && t.Points.Contains(points[2])));
     }
 }

@@ -5,6 +5,7 @@ using System.Linq;
 using NetTopologySuite.Geometries;
 using NetTopologySuite.Triangulate;
 using NetTopologySuite.Triangulate.Polygon;
+using NetTopologySuite.Triangulate.QuadEdge;
 
 namespace Poly2Tri
 {
@@ -55,8 +56,8 @@ namespace Poly2Tri
 
     /// <summary>
     /// Triangulates a prepared context through NetTopologySuite: a polygon (with holes) by its constrained
-    /// Delaunay triangulator, a point set by the Delaunay builder, a constrained point set by the conforming
-    /// builder. Triangle corners are the shape's own points; Steiner points the builder adds are new ones.
+    /// Delaunay triangulator, a point set by the Delaunay builder, a constrained point set by the Delaunay
+    /// builder with edges swapped until each constraint is an edge. Triangle corners are the shape's own points.
     /// </summary>
     public static class DTSweep
     {
@@ -73,16 +74,49 @@ namespace Poly2Tri
             }
             else if (t is ConstrainedPointSet)
             {
+                DelaunayTriangulationBuilder builder = new DelaunayTriangulationBuilder();
+                builder.SetSites(t.Points.Select(Coord).ToArray());
+                QuadEdgeSubdivision subdivision = builder.GetSubdivision();
                 int[] index = ((ConstrainedPointSet)t).EdgeIndex;
-                LineString[] edges = new LineString[index.Length / 2];
-                for (int i = 0; i < edges.Length; i++)
+                List<LineSegment> constraints = new List<LineSegment>();
+                List<QuadEdge> made = new List<QuadEdge>();
+                for (int i = 0; i + 1 < index.Length; i += 2)
                 {
-                    edges[i] = factory.CreateLineString(new[] { Coord(t.Points[index[2 * i]]), Coord(t.Points[index[2 * i + 1]]) });
+                    LineSegment c = new LineSegment(Coord(t.Points[index[i]]), Coord(t.Points[index[i + 1]]));
+                    constraints.Add(c);
+                    // An edge that crosses the constraint is swapped once its two triangles make a convex
+                    // quadrilateral, and waits again while it still crosses.
+                    Queue<QuadEdge> crossing = new Queue<QuadEdge>(subdivision.GetEdges().Where(e => Crosses(e.ToLineSegment(), c)));
+                    while (crossing.Count > 0)
+                    {
+                        QuadEdge e = crossing.Dequeue();
+                        if (Crosses(e.ToLineSegment(), new LineSegment(e.OPrev.Dest.Coordinate, e.Sym.OPrev.Dest.Coordinate)))
+                        {
+                            QuadEdge.Swap(e);
+                            made.Add(e);
+                        }
+                        if (Crosses(e.ToLineSegment(), c))
+                        {
+                            crossing.Enqueue(e);
+                        }
+                    }
                 }
-                ConformingDelaunayTriangulationBuilder builder = new ConformingDelaunayTriangulationBuilder();
-                builder.SetSites(factory.CreateMultiPointFromCoords(t.Points.Select(Coord).ToArray()));
-                builder.Constraints = factory.CreateMultiLineString(edges);
-                result = builder.GetTriangles(factory);
+                // The new edges that are not constraints are swapped back while the far corner lies inside
+                // the circle of the other triangle, so the result is the constrained Delaunay one.
+                bool swapped = true;
+                while (swapped)
+                {
+                    swapped = false;
+                    foreach (QuadEdge e in made.Where(e => !constraints.Any(c => c.EqualsTopologically(e.ToLineSegment()))))
+                    {
+                        if (TrianglePredicate.IsInCircleRobust(e.Orig.Coordinate, e.Dest.Coordinate, e.Sym.OPrev.Dest.Coordinate, e.OPrev.Dest.Coordinate))
+                        {
+                            QuadEdge.Swap(e);
+                            swapped = true;
+                        }
+                    }
+                }
+                result = subdivision.GetTriangles(factory);
             }
             else
             {
@@ -99,7 +133,7 @@ namespace Poly2Tri
             for (int i = 0; i < result.NumGeometries; i++)
             {
                 Coordinate[] c = result.GetGeometryN(i).Coordinates;
-                t.Triangles.Add(new DelaunayTriangle(Find(known, c[0]), Find(known, c[1]), Find(known, c[2])));
+                t.Triangles.Add(new DelaunayTriangle(known[(c[0].X, c[0].Y)], known[(c[1].X, c[1].Y)], known[(c[2].X, c[2].Y)]));
             }
         }
 
@@ -108,21 +142,15 @@ namespace Poly2Tri
             return new Coordinate(p.X, p.Y);
         }
 
+        // Whether the two segments cross at a point inside both.
+        private static bool Crosses(LineSegment p, LineSegment q)
+        {
+            return (int)p.OrientationIndex(q.P0) * (int)p.OrientationIndex(q.P1) < 0 && (int)q.OrientationIndex(p.P0) * (int)q.OrientationIndex(p.P1) < 0;
+        }
+
         private static LinearRing Ring(GeometryFactory factory, IList<TriangulationPoint> points)
         {
             return factory.CreateLinearRing(points.Select(Coord).Append(Coord(points[0])).ToArray());
-        }
-
-        // The shape's point at c, or a new (Steiner) point kept for the next triangle that shares it.
-        private static TriangulationPoint Find(Dictionary<(double, double), TriangulationPoint> known, Coordinate c)
-        {
-            TriangulationPoint p;
-            if (!known.TryGetValue((c.X, c.Y), out p))
-            {
-                p = new TriangulationPoint(c.X, c.Y);
-                known.Add((c.X, c.Y), p);
-            }
-            return p;
         }
     }
 }
