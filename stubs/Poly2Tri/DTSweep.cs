@@ -101,13 +101,13 @@ namespace Poly2Tri
                         }
                     }
                 }
-                // The new edges that are not constraints are swapped back while the far corner lies inside
+                // The new edges that are not (parts of) constraints are swapped back while the far corner lies inside
                 // the circle of the other triangle, so the result is the constrained Delaunay one.
                 bool swapped = true;
                 while (swapped)
                 {
                     swapped = false;
-                    foreach (QuadEdge e in made.Where(e => !constraints.Any(c => c.EqualsTopologically(e.ToLineSegment()))))
+                    foreach (QuadEdge e in made.Where(e => !constraints.Any(c => On(c, e.Orig.Coordinate) && On(c, e.Dest.Coordinate))))
                     {
                         if (TrianglePredicate.IsInCircleRobust(e.Orig.Coordinate, e.Dest.Coordinate, e.Sym.OPrev.Dest.Coordinate, e.OPrev.Dest.Coordinate))
                         {
@@ -146,6 +146,12 @@ namespace Poly2Tri
         private static bool Crosses(LineSegment p, LineSegment q)
         {
             return (int)p.OrientationIndex(q.P0) * (int)p.OrientationIndex(q.P1) < 0 && (int)q.OrientationIndex(p.P0) * (int)q.OrientationIndex(p.P1) < 0;
+        }
+
+        // Whether p lies on the segment, ends included.
+        private static bool On(LineSegment c, Coordinate p)
+        {
+            return (int)c.OrientationIndex(p) == 0 && c.ProjectionFactor(p) >= 0 && c.ProjectionFactor(p) <= 1;
         }
 
         private static LinearRing Ring(GeometryFactory factory, IList<TriangulationPoint> points)
