@@ -37,7 +37,8 @@ public class RepeatStateMachine : MonoBehaviour
             }
             return;
         }
-        // Only an idle animator state is replayed; any other state (talking, listening, a touch) starts the wait again.
+        // Only an idle animator state is replayed; any other state (talking, listening, a touch)
+        // starts the wait again.
         if (!playerAni.GetCurrentAnimatorStateInfo(0).IsTag("Idle"))
         {
             idleTime = 0;

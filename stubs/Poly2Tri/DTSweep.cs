@@ -57,7 +57,8 @@ namespace Poly2Tri
     /// <summary>
     /// Triangulates a prepared context through NetTopologySuite: a polygon (with holes) by its constrained
     /// Delaunay triangulator, a point set by the Delaunay builder, a constrained point set by the Delaunay
-    /// builder with edges swapped until each constraint is an edge. Triangle corners are the shape's own points.
+    /// builder with edges swapped until each constraint is an edge. Triangle corners are the shape's own
+    /// points.
     /// </summary>
     public static class DTSweep
     {
@@ -101,8 +102,8 @@ namespace Poly2Tri
                         }
                     }
                 }
-                // The new edges that are not (parts of) constraints are swapped back while the far corner lies inside
-                // the circle of the other triangle, so the result is the constrained Delaunay one.
+                // The new edges that are not (parts of) constraints are swapped back while the far corner
+                // lies inside the circle of the other triangle, so the result is the constrained Delaunay one.
                 bool swapped = true;
                 while (swapped)
                 {
