@@ -129,20 +129,35 @@ public class MoveItemBall : MonoBehaviour {
 
     float CurrentTime;
     float dTime;
+    /// <summary>
+    /// A tap seen in Update, handled at the next physics step, so none is missed or taken twice.
+    /// </summary>
+    bool MouseDown;
+
+    void Update() {
+        if (Input.GetMouseButtonDown(0))
+            MouseDown = true;
+    }
+
     void FixedUpdate() {
+        bool down = MouseDown;
+        MouseDown = false;
         if (IsFirst) {
-            if (Input.GetMouseButtonDown(0)) {
+            if (down) {
                 Ray ray = TargetCamera.ScreenPointToRay(Input.mousePosition);
                 RaycastHit hit;
                 if (Physics.Raycast(ray, out hit, 800, 1 << LayerMask.NameToLayer("Player"))) {
                     if (hit.collider.tag.CompareTo("ball") == 0) {
                         IsFirst = false;
                         IsMove = true;
+                        IsBack = false;
+                        IsJump = false;
                         IsBackIdle = false;
                         // Reaches pointB after `time` seconds under g. With time 3 and g -10, a
                         // level throw starts at vy 15 up.
                         speed = new Vector3((pointA.x - pointB.x) / time, (pointB.y - pointA.y) / time - 0.5f * g * time, (pointA.z - pointB.z) / time);
                         Gravity = Vector3.zero;
+                        dTime = 0;
                         playerControl.PlayAudio(BounceAudio, false, true);
                         BallRotate.enabled = true;
                     }
@@ -154,7 +169,7 @@ public class MoveItemBall : MonoBehaviour {
             if (IsBackIdle)
                 return;
             //播放动作
-            if (Input.GetMouseButtonDown(0) && IsBack) {
+            if (down && IsBack) {
                 if (Ball.position.z >= BallPos.position.z) {
                     Ray ray = TargetCamera.ScreenPointToRay(Input.mousePosition);
                     RaycastHit hit;

@@ -44,6 +44,12 @@ public class FetchGameTests
         Assert.True(Dog.IsTriggered("Happy"));
         Assert.Equal("dogHappy", Play.Get<AudioSource>("Player").clip.name);
         Assert.True(Play.Get<Transform>("ItemPanel").gameObject.activeSelf);
+
+        // After the miss, the next round's first tap is a plain throw on a fresh arc.
+        Play.Run("tap BallButton", "wait 3.6", "tap Ball");
+        Assert.False(Dog.GetBool("Run"));
+        Play.Run("wait 0.5");
+        Assert.True(Play.Get<Transform>("Ball").position.y > 5);
     }
 
     [Fact]
