@@ -64,6 +64,9 @@ public class MoveItems2 : MonoBehaviour {
 		// The !IsMove guard stops a repeated event for the same animation from restarting sounds
 		// and timers mid-play.
 		if(e == CurrentAniType && !IsMove) {
+			// A run that ended on the camera's return may still have its MoveTime or camera timers
+			// pending; they would cut this run short.
+			CancelInvoke();
 			if(Clips.Length > 0) {
 				for(int i = 0; i < Clips.Length; i++) {
 					// ClipTime must be at least as long as Clips; each entry is that clip's delay

@@ -64,6 +64,9 @@ public class MoveItems3 : MonoBehaviour {
 			// IsMove is set before the delay so a repeat event during DelayStart cannot queue a
 			// second start.
 			IsMove = true;
+			// A run that ended on the camera's return or at MoveTime may still have timers pending;
+			// they would cut this run short.
+			CancelInvoke();
 			// Sounds, HideChildItem and MoveCamera timings all count from here, after DelayStart,
 			// not from the animation event.
 			Invoke("DelayStartSet", DelayStart);

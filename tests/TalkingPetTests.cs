@@ -132,7 +132,9 @@ public class TalkingPetTests
         Has(Play.Start(true, "wait 3", Press + "2", "look BoneProp", "wait 1.5", "look Main Camera", "look Player"),
             "  Bone pos", "Main Camera pos (2.00, 2.00, -3.00)", "playing boneBark");
         Has(Play.Run("wait 2.1", "look BoneProp", Press + "3", "wait 0.5", "look HatProp"), "Bone (inactive)", "HatProp pos (0.00, 0.00, 0.00)", "  Hat pos");
-        Has(Play.Run(Press + "2", "wait 1", "call Player EnterScreen", "look BoneProp", "look Main Camera"),
+        // The first run ended on the camera's return: its MoveTime timer does not cut this one short.
+        Has(Play.Run(Press + "2", "wait 2.5", "look BoneProp"), "  Bone pos");
+        Has(Play.Run("call Player EnterScreen", "look BoneProp", "look Main Camera"),
             "Bone (inactive)", "Main Camera pos (0.00, 4.00, -7.00)");
     }
 }
