@@ -60,7 +60,7 @@ public class CatMoveController : MonoBehaviour {
 
         // Falling phase: keep accelerating down until the controller reports ground, then land.
         if (JumpFall) {
-            moveDirection.y -= 9.8f * Time.fixedDeltaTime;
+            moveDirection.y -= 9.8f * Time.deltaTime;
             if (playerChara.isGrounded) {
                 moveDirection.y = -1f;
 
@@ -69,10 +69,11 @@ public class CatMoveController : MonoBehaviour {
             }
         }
         else if (JumpUp) {
-            moveDirection.y -= 9.8f * Time.fixedDeltaTime;
-            // The rise ends on the first frame height drops below the last sampled height; that
-            // frame switches to the falling phase.
-            if (transform.position.y < BeforePosY) {
+            moveDirection.y -= 9.8f * Time.deltaTime;
+            // The rise ends on the first frame height drops below the last sampled height, or on
+            // landing while already moving down (on a higher surface); that frame switches to the
+            // falling phase.
+            if (transform.position.y < BeforePosY || (playerChara.isGrounded && moveDirection.y < 0)) {
                 playerAnimator.SetTrigger("JumpFall");
 
                 JumpUp = false;
@@ -114,14 +115,14 @@ public class CatMoveController : MonoBehaviour {
             playerAnimator.SetFloat("MoveSpeed", 0.0f);
         }
 
-        playerChara.Move(Direct * Time.fixedDeltaTime * Speed);
+        playerChara.Move(Direct * Time.deltaTime * Speed);
     }
 
     void ApplyExtraTurnRotation() {
         // Lerp clamps t to 0..1, so going backwards turns at the stationary speed.
         float turnSpeed = Mathf.Lerp(m_StationaryTurnSpeed, m_MovingTurnSpeed, m_ForwardAmount);
 
-        transform.Rotate(0, m_TurnAmount * turnSpeed * Time.fixedDeltaTime, 0);
+        transform.Rotate(0, m_TurnAmount * turnSpeed * Time.deltaTime, 0);
     }
 
     public void Scratching() {

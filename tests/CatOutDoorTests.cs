@@ -29,6 +29,12 @@ public class CatOutDoorTests
         look = Play.Run("call Cat1 StopAgent", "call Cat1 Scratching", "look Cat1");
         Assert.True(cat.position.z > 1.53f);
         Assert.Contains("Scratch=True", look);
+        // At half time scale, 50 frames of 0.01 s.
+        Time.timeScale = 0.5f;
+        float z = cat.position.z;
+        Play.Run("wait 1");
+        Assert.Equal(z + 1.5f, cat.position.z, 3);
+        Time.timeScale = 1;
         look = Play.Run("stick 0 0", "call CatOutDoorUI BackGameScene", "look");
         Assert.Contains("Ad interstitial: Finished", look);
         Assert.Contains("scene GameScene", look);
