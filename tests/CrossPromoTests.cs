@@ -62,10 +62,16 @@ public class CrossPromoTests
             Assert.Contains("\"Version\": 2", File.ReadAllText(Path.Combine(Play.DataPath, "adsFull.json")));
             Assert.Contains("PromoButton pos", text);
 
-            PlayerPrefs.SetInt("UpdateAdsFullTime", 0);
+            // Written on the last day of last year.
+            PlayerPrefs.SetInt("UpdateAdsFullTime", (new DateTime(DateTime.Today.Year - 1, 12, 31) - DateTime.MinValue).Days);
             text = Play.Start(false, "wait 1");
             Assert.Contains("Downloaded version is not new", text);
             Assert.True(File.Exists(Path.Combine(Play.DataPath, "cat.png")));
+
+            File.Delete(Path.Combine(dir, "image", "cat.png"));
+            text = Play.Start(true, "wait 1", "look PromoButton");
+            Assert.Contains("Failded to load image", text);
+            Assert.Contains("PromoButton (inactive)", text);
 
             Scenes.PromoServer = "http://127.0.0.1:1/";
             text = Play.Start(true, "wait 1", "look PromoButton");
@@ -86,5 +92,6 @@ public class CrossPromoTests
         Assert.Equal("RGBA(0.000, 1.000, 0.000, 0.502)", Utils.HexStrToColor("0x00FF0080").ToString());
         Assert.Throws<ArgumentException>(() => Utils.GetImagePath("../x.png"));
         Assert.Equal(Path.Combine(Play.DataPath, "x.png"), Utils.GetImagePath("x.png"));
+        Assert.Null(Utils.GetPromoSprite("x.png"));
     }
 }

@@ -143,9 +143,10 @@ namespace Velnotia.CrossPromo
                         }
                     }
                     File.WriteAllText(Utils.GetSettingsFilePath(), responseJson);
-                        // Day of year of the last config write. CheckAndLoadImage refreshes only
-                        // once a later day is seen.
-                        PlayerPrefs.SetInt ("UpdateAdsFullTime", DateTime.Now.DayOfYear);
+                        // Day of the last config write, counted from 0001-01-01 so that a new
+                        // year is later too. CheckAndLoadImage refreshes only once a later day is
+                        // seen.
+                        PlayerPrefs.SetInt ("UpdateAdsFullTime", (DateTime.Today - DateTime.MinValue).Days);
                         _currentDesc = descriptor;
                         yield return StartCoroutine (updateUI (true));
                 }
@@ -154,7 +155,7 @@ namespace Velnotia.CrossPromo
                     CrossDebug("CrossPromo: Downloaded version is not new.");
                     if (PromoButton != null)
                     {
-                        PromoButton.SetActive(true);
+                        PromoButton.SetActive(AdLoaded);
                     }
                 }
             }
@@ -162,7 +163,7 @@ namespace Velnotia.CrossPromo
             {
                 CrossDebug("CrossPromo: First time file load");
                 File.WriteAllText(Utils.GetSettingsFilePath(), responseJson);
-                PlayerPrefs.SetInt("UpdateAdsFullTime", DateTime.Now.DayOfYear);
+                PlayerPrefs.SetInt("UpdateAdsFullTime", (DateTime.Today - DateTime.MinValue).Days);
                 _currentDesc = descriptor;
                 yield return StartCoroutine (updateUI());
             }
@@ -222,6 +223,7 @@ namespace Velnotia.CrossPromo
                 {
                     Debug.LogWarning("CrossPromo: Failded to load image");
                     AdShown = false;
+                    AdLoaded = false;
                 }
                 else
                 {
@@ -241,7 +243,7 @@ namespace Velnotia.CrossPromo
             if (!forceReplace && !_updatesChecked)
             {
                 // A missing key defaults to today, so no refresh is made without a recorded write.
-                if (PlayerPrefs.GetInt("UpdateAdsFullTime", DateTime.Now.DayOfYear) < DateTime.Now.DayOfYear)
+                if (PlayerPrefs.GetInt("UpdateAdsFullTime", (DateTime.Today - DateTime.MinValue).Days) < (DateTime.Today - DateTime.MinValue).Days)
                 {
                     checkForUpdates();
                 }
@@ -249,7 +251,7 @@ namespace Velnotia.CrossPromo
                 {
                     if (PromoButton != null)
                     {
-                        PromoButton.SetActive(true);
+                        PromoButton.SetActive(AdLoaded);
                     }
                     // Marks today's check as done so the next updateUI does not compare days
                     // again.
@@ -258,7 +260,7 @@ namespace Velnotia.CrossPromo
             }
             else if (PromoButton != null)
             {
-                PromoButton.SetActive(true);
+                PromoButton.SetActive(AdLoaded);
             }
         }
 
@@ -266,7 +268,7 @@ namespace Velnotia.CrossPromo
         {
             PlayerPrefsKey.MoreCloseTime = Time.time;
             // Hides the button until the next game's image is ready. CheckAndLoadImage shows it
-            // again.
+            // again once the image is there.
             AdLoaded = false;
             if (PromoButton != null)
             {

@@ -53,9 +53,18 @@ namespace Velnotia.CrossPromo
             return sprTemp;
         }
 
+        /// <summary>
+        /// Null where the file is absent. The loaded texture is destroyed once the sprite holds its
+        /// copy.
+        /// </summary>
         public static Sprite GetSprite(string path)
         {
-            return SpriteFromTex2d(LoadPNG(path));
+            Texture2D tex = LoadPNG(path);
+            if (tex == null)
+                return null;
+            Sprite sprite = SpriteFromTex2d(tex);
+            UnityEngine.Object.Destroy(tex);
+            return sprite;
         }
 
         public static Sprite GetPromoSprite()
