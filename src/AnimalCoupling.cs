@@ -79,8 +79,8 @@ public class AnimalCoupling: MonoBehaviour {
                 // As in TimeCrunch: the finished pair leaves the saved ids and both slots.
                 PlayerPrefs.SetInt("IsCoupling0", -1);
                 PlayerPrefs.SetInt("IsCoupling1", -1);
-                DelectCouplingCat(1);
-                DelectCouplingCat(0);
+                DeleteCouplingCat(1);
+                DeleteCouplingCat(0);
             } else {
                 catCouplingPanel.SetActive(true);
 
@@ -103,7 +103,7 @@ public class AnimalCoupling: MonoBehaviour {
         int t = int.Parse(tag);
         // Ignores taps on an already empty slot.
         if (iscoupling[t] != -1) {
-            DelectCouplingCat(t);
+            DeleteCouplingCat(t);
             couplingButton.SetActive(false);
         }
     }
@@ -147,7 +147,7 @@ public class AnimalCoupling: MonoBehaviour {
         if (PlayerPrefs.GetInt("IsCoupling", 0) == 0) {
             for (int t = 0; t < iscoupling.Length; t++) {
                 if (iscoupling[t] != -1) {
-                    DelectCouplingCat(t);
+                    DeleteCouplingCat(t);
                 }
             }
         }
@@ -158,7 +158,7 @@ public class AnimalCoupling: MonoBehaviour {
     /// Clears one slot and frees its cat; both arrays are indexed by slot for couplingCats and by
     /// cat index for couplingLove.
     /// </summary>
-    void DelectCouplingCat(int _tag) {
+    void DeleteCouplingCat(int _tag) {
         if (iscoupling[_tag] != -1) {
             PlayerPrefs.SetInt("CatState" + iscoupling[_tag], 0);
             couplingCats[_tag].spriteName = string.Empty;
@@ -174,9 +174,9 @@ public class AnimalCoupling: MonoBehaviour {
         int state = PlayerPrefs.GetInt("CatState" + t, 0);
         if (state == 2) {  //在偶配中
             if (iscoupling[0] == t) {
-                DelectCouplingCat(0);
+                DeleteCouplingCat(0);
             } else if (iscoupling[1] == t) {
-                DelectCouplingCat(1);
+                DeleteCouplingCat(1);
             }
         } else {
             // When both slots are full the tap is ignored.
@@ -221,8 +221,8 @@ public class AnimalCoupling: MonoBehaviour {
             KittenBornPanel.SetActive(true);
             TimeCrunchPanel.SetActive(false);
             // Runs after the born sprites are set, since it sets the slots back to -1.
-            DelectCouplingCat(1);
-            DelectCouplingCat(0);
+            DeleteCouplingCat(1);
+            DeleteCouplingCat(0);
         } else {
             //gamecoins not enos
             //show video coin
@@ -242,7 +242,7 @@ public class AnimalCoupling: MonoBehaviour {
         // Kitten indices start at 12, so Kittens[0] matches StateDog_12.
         for (int i = 12; i < 12 + Kittens.Length; i++) {
             if (PlayerPrefs.GetInt("StateDog_" + i, 1) == 1) {
-                Kittens[i - 12].UpdataUIState();
+                Kittens[i - 12].UpdateUIState();
             }
         }
         selectGrid.Reposition();

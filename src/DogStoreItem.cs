@@ -10,7 +10,7 @@ public class DogStoreItem : MonoBehaviour
     /// <summary>
     /// Shows the item when the pet is owned (state 1), hides it otherwise.
     /// </summary>
-    public void UpdataUIState()
+    public void UpdateUIState()
     {
         gameObject.SetActive(PlayerPrefs.GetInt("StateDog_" + index, 0) == 1);
     }

@@ -48,7 +48,7 @@ public class PlayerAniController : MonoBehaviour
 
     public Transform PlayerPos;
 
-    private Quaternion startRatate;
+    private Quaternion startRotate;
     private Animator playerAni;
 
     #region  点击状态
@@ -90,7 +90,7 @@ public class PlayerAniController : MonoBehaviour
         // Local pose captured here is what ResetPlayerStartPos restores for every type except Kids
         // and Wolf.
         startPosition = this.transform.localPosition;
-        startRatate = this.transform.localRotation;
+        startRotate = this.transform.localRotation;
         PlayerAgent = this.GetComponent<NavMeshAgent>();
     }
 
@@ -132,7 +132,7 @@ public class PlayerAniController : MonoBehaviour
         }
         // Also returns for half a second after MoreCloseTime, so the tap that closes a panel does
         // not reach the pet.
-        if (PlayerPrefsKey.IsMouseOveUGUI)
+        if (PlayerPrefsKey.IsMouseOverUGUI)
         {
             return;
         }
@@ -206,19 +206,19 @@ public class PlayerAniController : MonoBehaviour
         {
             if (isCanClick)
             {
-                float HeadX = Input.mousePosition.x - TouchBegin.x;
-                float HeadY = Input.mousePosition.y - TouchBegin.y;
+                float SwipeX = Input.mousePosition.x - TouchBegin.x;
+                float SwipeY = Input.mousePosition.y - TouchBegin.y;
                 // Horizontal swipes win over vertical ones; a drag must exceed 80 pixels on an
                 // axis, so smaller moves do nothing on release.
-                if (HeadX < -80)
+                if (SwipeX < -80)
                 {
                     ClickPartsAni(5);
                 }
-                else if (HeadX > 80)
+                else if (SwipeX > 80)
                 {
                     ClickPartsAni(6);
                 }
-                else if (System.Math.Abs(HeadY) > 80)
+                else if (System.Math.Abs(SwipeY) > 80)
                 {
                     ClickPartsAni(7);
                 }
@@ -460,7 +460,7 @@ public class PlayerAniController : MonoBehaviour
         else
         {
             transform.localPosition = startPosition;
-            transform.localRotation = startRatate;
+            transform.localRotation = startRotate;
         }
     }
     /// <summary>

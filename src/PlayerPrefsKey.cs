@@ -20,7 +20,7 @@ public class PlayerPrefsKey : MonoBehaviour
     public static int WeatherID = 0;
     public static bool Sound_state = false;
     /// <summary>
-    /// Checks the NGUI camera; IsMouseOveUGUI checks the EventSystem.
+    /// Checks the NGUI camera; IsMouseOverUGUI checks the EventSystem.
     /// </summary>
     public static bool IsMouseOverUI
     {
@@ -36,7 +36,7 @@ public class PlayerPrefsKey : MonoBehaviour
         }
     }
 
-    public static bool IsMouseOveUGUI
+    public static bool IsMouseOverUGUI
     {
         get
         {
@@ -56,14 +56,14 @@ public class PlayerPrefsKey : MonoBehaviour
     public static void AddGameCoins(int Coins)
     {
         // Negative totals are stored as 0, so coins never go below 0.
-        int currnetCoins = GetGameCoins() + Coins;
-        if (currnetCoins < 0)
+        int currentCoins = GetGameCoins() + Coins;
+        if (currentCoins < 0)
         {
             PlayerPrefs.SetInt("GameCoins", 0);
         }
         else
         {
-            PlayerPrefs.SetInt("GameCoins", (currnetCoins));
+            PlayerPrefs.SetInt("GameCoins", (currentCoins));
         }
     }
 

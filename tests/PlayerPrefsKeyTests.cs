@@ -42,10 +42,10 @@ public class PlayerPrefsKeyTests
         Assert.True(PlayerPrefsKey.IsMouseOverUI);
         Input.mousePosition = Camera.main.WorldToScreenPoint(Play.Get<Transform>("Head").position);
         Assert.False(PlayerPrefsKey.IsMouseOverUI);
-        Assert.False(PlayerPrefsKey.IsMouseOveUGUI);
+        Assert.False(PlayerPrefsKey.IsMouseOverUGUI);
         PlayerPrefsKey.MoreCloseTime = Time.time;
-        Assert.True(PlayerPrefsKey.IsMouseOveUGUI);
+        Assert.True(PlayerPrefsKey.IsMouseOverUGUI);
         Play.Run("wait 0.6");
-        Assert.False(PlayerPrefsKey.IsMouseOveUGUI);
+        Assert.False(PlayerPrefsKey.IsMouseOverUGUI);
     }
 }

@@ -388,7 +388,7 @@ namespace Velnotia.CrossPromo
         /// Ticks are 100 ns, so 10,000,000 make a second. For example, 36,000,000,000 ticks give
         /// 3600 s. Negative spans return 0.
         /// </summary>
-        private float TimeTicksToScened(long ticks)
+        private float TimeTicksToSeconds(long ticks)
         {
             CrossDebug("tickeScend = " + ticks / (10000000F));
             return ticks / (10000000F) > 0 ? ticks / (10000000F) : 0f;
@@ -399,7 +399,7 @@ namespace Velnotia.CrossPromo
             // The first show is never throttled. After that, the time since the last show must be
             // at least hour * 3600 seconds. For example, hour = 4 needs 14400 s. If the clock has
             // moved back, the elapsed time clamps to 0, so only hour = 0 still passes.
-            return PlayerPrefs.GetInt("FirstShowCross", 0) == 0 ? true : TimeTicksToScened(DateTime.Now.Ticks - long.Parse(PlayerPrefs.GetString("AdsLastShowed", "0"))) >= 3600 * hour;
+            return PlayerPrefs.GetInt("FirstShowCross", 0) == 0 ? true : TimeTicksToSeconds(DateTime.Now.Ticks - long.Parse(PlayerPrefs.GetString("AdsLastShowed", "0"))) >= 3600 * hour;
         }
 
         public bool CrossPromoLoaded()
