@@ -43,7 +43,7 @@ public class AnimalCoupling: MonoBehaviour {
         }
         couplingGrid.Reposition();
         for (int i = 0; i < cancelCatButton.Length; i++) {
-            cancelCatButton[i].SetActive(PlayerPrefs.GetInt("IsCoupling", 0) == 0 ? true : false);
+            cancelCatButton[i].SetActive(PlayerPrefs.GetInt("IsCoupling", 0) == 0);
         }
         if (PlayerPrefs.GetInt("IsCoupling", 0) == 0) {
             catCouplingPanel.SetActive(true);

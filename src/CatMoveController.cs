@@ -106,8 +106,7 @@ public class CatMoveController : MonoBehaviour {
 
             // Pure sideways input still drives the walk blend, using |h|.
             if (v == 0) {
-                var t = h < 0 ? -h : h;
-                playerAnimator.SetFloat("MoveSpeed", t);
+                playerAnimator.SetFloat("MoveSpeed", h < 0 ? -h : h);
             } else {
                 playerAnimator.SetFloat("MoveSpeed", Dirt);
             }

@@ -11,8 +11,7 @@ public class CatOutDoorUI: MonoBehaviour {
     /// Spawns the outdoor prefab for the saved "CurrentDog" index and points the camera at it.
     /// </summary>
     private void Awake() {
-        int index = 0;
-        index = PlayerPrefs.GetInt("CurrentDog", 0);
+        int index = PlayerPrefs.GetInt("CurrentDog", 0);
         GameObject cat = Instantiate(Resources.Load<GameObject>("OutDoor/Cat" + index));
         catController = cat.GetComponent<CatMoveController>();
         catController.BallAudio = ballAudio;

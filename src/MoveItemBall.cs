@@ -251,10 +251,8 @@ public class MoveItemBall : MonoBehaviour {
         pointA = Ball.position;
         pointB = BallPos.position;
 
-        float Offx = BallPos.position.x;
         // A small random x offset makes each return land in a different spot.
-        Offx += Random.Range(-0.2f, 0.2f);
-        pointB.x = Offx;
+        pointB.x = BallPos.position.x + Random.Range(-0.2f, 0.2f);
 
         speed = new Vector3((pointA.x - pointB.x) / time, (pointB.y - pointA.y) / time - 0.5f * g * time, (pointA.z - pointB.z) / time);
         Gravity = Vector3.zero;
@@ -269,9 +267,7 @@ public class MoveItemBall : MonoBehaviour {
             Circle.SetActive(false);
         pointA = Ball.position;
         pointB = BallEndPos.position;
-        float Offx = BallEndPos.position.x;
-        Offx += Random.Range(-1f, 1f);
-        pointB.x = Offx;
+        pointB.x = BallEndPos.position.x + Random.Range(-1f, 1f);
 
         speed = new Vector3((pointA.x - pointB.x) / time, (pointB.y - pointA.y) / time - 0.5f * g * time, (pointA.z - pointB.z) / time);
         dTime = 0;

@@ -250,8 +250,7 @@ public class PlayerAniController : MonoBehaviour
     private void AnimalAniSet(string name)
     {
         // The button name must be a plain integer; int.Parse throws on anything else.
-        int ActionNot = int.Parse(name);
-        ActionNumber = ActionNot;
+        ActionNumber = int.Parse(name);
         // Presses during the entry animation or a transition are dropped and do not advance the ad
         // counter.
         if (playerAni.GetCurrentAnimatorStateInfo(0).IsTag("EnterGame") || playerAni.IsInTransition(0))

@@ -271,7 +271,7 @@ public class PlayerExploreUI : MonoBehaviour {
 		}
 		else if (this.speed == 2)
 		{
-			if(isTiger == true)
+			if(isTiger)
 			{
 				this.speed = 1;
 				speedBtnSprite.spriteName = "ButtonSpeed1";

@@ -26,8 +26,7 @@ public class PlayerPrefsKey : MonoBehaviour
     {
         get
         {
-            Vector3 mousepos = Input.mousePosition;
-            GameObject obj = UICamera.Raycast(mousepos) ? UICamera.lastHit.collider.gameObject : null;
+            GameObject obj = UICamera.Raycast(Input.mousePosition) ? UICamera.lastHit.collider.gameObject : null;
             if (obj != null)
             {
                 return true;
@@ -63,7 +62,7 @@ public class PlayerPrefsKey : MonoBehaviour
         }
         else
         {
-            PlayerPrefs.SetInt("GameCoins", (currentCoins));
+            PlayerPrefs.SetInt("GameCoins", currentCoins);
         }
     }
 
@@ -82,23 +81,19 @@ public class PlayerPrefsKey : MonoBehaviour
 
     public static int GetStrength()
     {
-        int CurrentValue = GetStrengthValue();
-        return CurrentValue;
+        return GetStrengthValue();
     }
 
     public static int timeChangeToSecond(int day, int hour, int minute, int second)
     {
         // Seconds since the start of the month, e.g. day 2 at 01:00:05 gives 2 * 86400 + 3600 + 5
         // = 176405.
-        int to_second = second + minute * 60 + hour * 3600 + day * 24 * 3600;
-        return to_second;
+        return second + minute * 60 + hour * 3600 + day * 24 * 3600;
     }
 
     public static string getStrengthTime()
     {
-        string time = PlayerPrefs.GetString("StrengthTime", "0");
-
-        return time;
+        return PlayerPrefs.GetString("StrengthTime", "0");
     }
 
     /// <summary>
@@ -106,14 +101,13 @@ public class PlayerPrefsKey : MonoBehaviour
     /// </summary>
     public static void SetStrengthTime()
     {
-        string time = string.Empty;
         int month = System.DateTime.Now.Month;
         int day = System.DateTime.Now.Day;
         int hour = System.DateTime.Now.Hour;
         int minute = System.DateTime.Now.Minute;
         int second = System.DateTime.Now.Second;
         // Stored as "month-seconds", e.g. "3-176405"; the year is not kept.
-        time = month + "-" + timeChangeToSecond(day, hour, minute, second);
+        string time = month + "-" + timeChangeToSecond(day, hour, minute, second);
         PlayerPrefs.SetString("StrengthTime", time);
     }
 

@@ -7,7 +7,6 @@ public class RandomAnimBehavior : StateMachineBehaviour
     override public void OnStateMachineEnter(Animator animator, int stateMachinePathHash)
     {
         // The upper bound is exclusive, so this picks 1 to Range inclusive.
-        int temp = Random.Range(1, Range + 1);
-        animator.SetInteger(Parameter, temp);
+        animator.SetInteger(Parameter, Random.Range(1, Range + 1));
     }
 }

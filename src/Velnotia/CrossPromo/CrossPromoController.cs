@@ -378,9 +378,7 @@ namespace Velnotia.CrossPromo
             // built for.
             return delegate
             {
-                string url = "https://play.google.com";
-            url = "market://details?id=" + id;
-                Application.OpenURL(url);
+                Application.OpenURL("market://details?id=" + id);
             };
         }
 
@@ -399,7 +397,7 @@ namespace Velnotia.CrossPromo
             // The first show is never throttled. After that, the time since the last show must be
             // at least hour * 3600 seconds. For example, hour = 4 needs 14400 s. If the clock has
             // moved back, the elapsed time clamps to 0, so only hour = 0 still passes.
-            return PlayerPrefs.GetInt("FirstShowCross", 0) == 0 ? true : TimeTicksToSeconds(DateTime.Now.Ticks - long.Parse(PlayerPrefs.GetString("AdsLastShowed", "0"))) >= 3600 * hour;
+            return PlayerPrefs.GetInt("FirstShowCross", 0) == 0 || TimeTicksToSeconds(DateTime.Now.Ticks - long.Parse(PlayerPrefs.GetString("AdsLastShowed", "0"))) >= 3600 * hour;
         }
 
         public bool CrossPromoLoaded()

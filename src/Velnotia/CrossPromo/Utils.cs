@@ -14,8 +14,7 @@ namespace Velnotia.CrossPromo
         /// </summary>
         public static string GetSettingsFilePath()
         {
-            string path = Path.Combine(Application.persistentDataPath, MORE_APPS_FILENAME);
-            return path;
+            return Path.Combine(Application.persistentDataPath, MORE_APPS_FILENAME);
         }
 
         public static bool ConfigFileExists()
@@ -40,17 +39,14 @@ namespace Velnotia.CrossPromo
 
         public static Sprite SpriteFromTex2d(Texture2D tex)
         {
-            Texture2D tempTex = tex;
             // Copies the pixels into a new texture without mipmaps before building the sprite.
-            Texture2D tempTex2 = new Texture2D(tempTex.width, tempTex.height, tempTex.format, false);
-            Color[] pix = tempTex.GetPixels(0, 0, tempTex.width, tempTex.height);
-            tempTex2.SetPixels(pix);
-            tempTex2.Apply();
+            Texture2D copyTex = new Texture2D(tex.width, tex.height, tex.format, false);
+            Color[] pix = tex.GetPixels(0, 0, tex.width, tex.height);
+            copyTex.SetPixels(pix);
+            copyTex.Apply();
 
             // Centered pivot, 40 pixels per unit.
-            Sprite sprTemp = Sprite.Create(tempTex2, new Rect(0, 0, tempTex2.width, tempTex2.height), new Vector2(0.5F, 0.5F), 40);
-
-            return sprTemp;
+            return Sprite.Create(copyTex, new Rect(0, 0, copyTex.width, copyTex.height), new Vector2(0.5F, 0.5F), 40);
         }
 
         /// <summary>
