@@ -319,7 +319,6 @@ public class MoveItemBall : MonoBehaviour {
         IsMove = false;
         Ball.gameObject.SetActive(false);
         PlayerAni.SetBool("Run", false);
-        Ball.gameObject.SetActive(false);
         MoveControl.MoveItemEnd();
     }
 }

@@ -143,12 +143,12 @@ namespace Velnotia.CrossPromo
                         }
                     }
                     File.WriteAllText(Utils.GetSettingsFilePath(), responseJson);
-                        // Day of the last config write, counted from 0001-01-01 so that a new
-                        // year is later too. CheckAndLoadImage refreshes only once a later day is
-                        // seen.
-                        PlayerPrefs.SetInt ("UpdateAdsFullTime", (DateTime.Today - DateTime.MinValue).Days);
-                        _currentDesc = descriptor;
-                        yield return StartCoroutine (updateUI (true));
+                    // Day of the last config write, counted from 0001-01-01 so that a new
+                    // year is later too. CheckAndLoadImage refreshes only once a later day is
+                    // seen.
+                    PlayerPrefs.SetInt ("UpdateAdsFullTime", (DateTime.Today - DateTime.MinValue).Days);
+                    _currentDesc = descriptor;
+                    yield return StartCoroutine (updateUI (true));
                 }
                 else
                 {
@@ -177,9 +177,9 @@ namespace Velnotia.CrossPromo
             // image is loaded. With 3 games the calls load twice, then stop on the third.
             startImageTag ++;
             CrossDebug("**************updateUI*****************");
-			if (_currentDesc == null)
+            if (_currentDesc == null)
             {
-				Debug.LogWarning("CrossPromo: desciptor is NULL");
+                Debug.LogWarning("CrossPromo: desciptor is NULL");
                 yield break;                    
             }
             
@@ -285,8 +285,8 @@ namespace Velnotia.CrossPromo
                 UnityEngine.Events.UnityAction api = getBtnAction(_curPromoPkg);
 
                 PlayerPrefs.SetInt("FirstShowCross", 1);
-                    // Stored as a tick string because CanShowAds parses it back with long.Parse.
-                    PlayerPrefs.SetString("AdsLastShowed", DateTime.Now.Ticks.ToString ());
+                // Stored as a tick string because CanShowAds parses it back with long.Parse.
+                PlayerPrefs.SetString("AdsLastShowed", DateTime.Now.Ticks.ToString ());
                 PromoWindow.SetActive(true);
                 // Clearing first keeps repeated shows from stacking handlers that would open the
                 // store more than once.
@@ -388,8 +388,8 @@ namespace Velnotia.CrossPromo
         /// </summary>
         private float TimeTicksToSeconds(long ticks)
         {
-            CrossDebug("tickeScend = " + ticks / (10000000F));
-            return ticks / (10000000F) > 0 ? ticks / (10000000F) : 0f;
+            CrossDebug("tickeScend = " + ticks / (float)TimeSpan.TicksPerSecond);
+            return ticks / (float)TimeSpan.TicksPerSecond > 0 ? ticks / (float)TimeSpan.TicksPerSecond : 0f;
         }
 
         public bool CanShowAds(int hour = 0)
