@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 16: cat pairing through the host, with owned cats in the saved prefs.
+/// Cat pairing through the host, with owned cats in the saved prefs.
 /// </summary>
 public class CatPairingTests
 {

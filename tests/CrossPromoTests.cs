@@ -6,7 +6,7 @@ using Velnotia.CrossPromo;
 using Xunit;
 
 /// <summary>
-/// Jobs 20 and 21: the cross promotion against the promo server, and its Utils.
+/// The cross promotion against the promo server, and its Utils.
 /// </summary>
 public class CrossPromoTests
 {

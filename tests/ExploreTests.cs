@@ -6,7 +6,7 @@ using UnityEngine.Advertisements;
 using Xunit;
 
 /// <summary>
-/// Jobs 12 to 15: explore mode, rewarded videos, control buttons, wolf and tiger controls.
+/// Explore mode, rewarded videos, control buttons, wolf and tiger controls.
 /// </summary>
 public class ExploreTests
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 22: PlayerPrefsKey's coins, strength and pointer checks.
+/// PlayerPrefsKey's coins, strength and pointer checks.
 /// </summary>
 public class PlayerPrefsKeyTests
 {

@@ -4,7 +4,7 @@ using Poly2Tri;
 using Xunit;
 
 /// <summary>
-/// Job 23: P2T.Triangulate of each kind of shape; the triangles' corners are the shapes' own points.
+/// P2T.Triangulate of each kind of shape; the triangles' corners are the shapes' own points.
 /// </summary>
 public class Poly2TriTests
 {

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 18 and 19: the puzzle menu (UIDragMenu) and the play screen (UIPuzzleGame).
+/// The puzzle menu (UIDragMenu) and the play screen (UIPuzzleGame).
 /// </summary>
 public class PuzzleTests
 {

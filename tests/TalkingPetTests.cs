@@ -6,7 +6,7 @@ using UnityEngine.Advertisements;
 using Xunit;
 
 /// <summary>
-/// The talking pet (jobs 1 to 10), played through the host.
+/// The talking pet, played through the host.
 /// </summary>
 public class TalkingPetTests
 {
